@@ -1,0 +1,25 @@
+using UnityEngine;
+using System;
+using MiniJSON;
+
+[Serializable]
+public class HeyZap:MonoBehaviour
+{
+	void Start ()
+	{
+		// Starts the ad SDK before any interstitial can be shown, so this call must come first.
+		HeyzapAds.start ("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
+		HZInterstitialAd.show (String.Empty);       
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+	void Main ()
+	{
+		
+	}
+}
