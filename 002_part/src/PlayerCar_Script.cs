@@ -574,7 +574,7 @@ public class PlayerCar_Script : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (GUIManager2.Instance.currentState == GUIManager2.MainStates.GamePlay)
+		if (GUIManager2.Instance.currentState == GUIManager2.MainStates.Main)
 		{
 			showGUI();
 			Etimer = (int)(timeDuration - (double)startTime);

@@ -1,0 +1,10 @@
+/// <summary>
+/// The dialogs PlayerCar_Script shows when its run stops.
+/// </summary>
+public enum eDialogs
+{
+	Success,
+	Crashed,
+	TimeOver,
+	Paused
+}
