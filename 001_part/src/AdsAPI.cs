@@ -139,6 +139,23 @@ public class AdsAPI : MonoBehaviour
     {
 	}
 
+    // Leadbolt's module events reach the handlers below while this is enabled; a destroyed one leaves none behind.
+    void OnEnable()
+    {
+        AppTrackerAndroid.onModuleClosedEvent += onModuleClosedEvent;
+        AppTrackerAndroid.onModuleFailedEvent += onModuleFailedEvent;
+        AppTrackerAndroid.onModuleLoadedEvent += onModuleLoadedEvent;
+        AppTrackerAndroid.onModuleCachedEvent += onModuleCachedEvent;
+    }
+
+    void OnDisable()
+    {
+        AppTrackerAndroid.onModuleClosedEvent -= onModuleClosedEvent;
+        AppTrackerAndroid.onModuleFailedEvent -= onModuleFailedEvent;
+        AppTrackerAndroid.onModuleLoadedEvent -= onModuleLoadedEvent;
+        AppTrackerAndroid.onModuleCachedEvent -= onModuleCachedEvent;
+    }
+
     void onModuleClosedEvent(string placement)
     {
         print("onModuleClosed:" + placement);
