@@ -315,6 +315,13 @@ public class PlayerCar_Script : MonoBehaviour
 		DialogBoxRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.8f * h), 0.5f * w, 0.8f * h);
 		DialogBoxPRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.7f * h), 0.5f * w, 0.7f * h);
 		DialogBoxFRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.55f * h), 0.5f * w, 0.55f * h);
+		// Buttons along the bottom of their dialog box: Levels, Restart and Next in the Success box, Levels and
+		// Restart in the Crashed and TimeOver one.
+		LevelsMenuRect = new LTRect(0.3f * w, 0.7f * h, 0.12f * w, 0.12f * h);
+		RestartLevelRect = new LTRect(0.44f * w, 0.7f * h, 0.12f * w, 0.12f * h);
+		NextLevelRect = new LTRect(0.58f * w, 0.7f * h, 0.12f * w, 0.12f * h);
+		LevelsMenuFRect = new LTRect(0.32f * w, 0.6f * h, 0.12f * w, 0.12f * h);
+		NextLevelFRect = new LTRect(0.56f * w, 0.6f * h, 0.12f * w, 0.12f * h);
 		PlayerCar_Script playerCar_Script = this;
 		Vector2 vector2 = default(Vector2);
 		playerCar_Script.deltaPivot = vector2;
@@ -435,7 +442,6 @@ public class PlayerCar_Script : MonoBehaviour
 						wheelAngle += num2 - wheelTempAngle;
 					}
 				}
-				SetWheelRotation(wheelAngle);
 				if (!(wheelAngle <= maximumAngle))
 				{
 					wheelAngle = maximumAngle;
@@ -444,6 +450,7 @@ public class PlayerCar_Script : MonoBehaviour
 				{
 					wheelAngle = -maximumAngle;
 				}
+				SetWheelRotation(wheelAngle);
 				wheelTempAngle = num2;
 			}
 			else if (!Mathf.Approximately((float)0, wheelAngle))
@@ -465,8 +472,8 @@ public class PlayerCar_Script : MonoBehaviour
 					{
 						wheelAngle += z;
 					}
-					SetWheelRotation(wheelAngle);
 				}
+				SetWheelRotation(wheelAngle);
 			}
 		}
 		else
@@ -513,6 +520,7 @@ public class PlayerCar_Script : MonoBehaviour
 					// The third counted hit ends the run. isDeathAds makes the interstitial show
 					// at most once per scene load.
 					isCrashed = true;
+					CoinAct.race_mode = "GameOver";
 					Chances.texture = zero;
 					if (isDeathAds)
 					{
@@ -525,6 +533,7 @@ public class PlayerCar_Script : MonoBehaviour
 		if (contact.gameObject.name == "win")
 		{
 			levelCompleted = true;
+			CoinAct.race_mode = "LevelComplete";
 		}
 	}
 
@@ -750,10 +759,15 @@ public class PlayerCar_Script : MonoBehaviour
 			// While play is running, startTime follows the level clock plus 1 s. OnGUI subtracts
 			// it from timeDuration to get the seconds left in Etimer.
 			startTime = (int)(Time.timeSinceLevelLoad + (float)1);
+			// The run is over when no seconds are left.
+			if (timeDuration - (double)startTime <= 0)
+			{
+				timeOver = true;
+				CoinAct.race_mode = "GameOver";
+			}
 		}
 		else
 		{
-			timeOver = true;
 			if (isDeathAds)
 			{
 				HZInterstitialAd.show(string.Empty);
