@@ -231,7 +231,7 @@ float MaxTorque = 1000;
 			man.GetComponent<Animation>().Play("TurnLeft");
 		}
 		else
-			if(SteerInput*10 > -0.4 && SteerInput<0.4){
+			if(SteerInput*10 > -0.4 && SteerInput*10 < 0.4){
 				anim=false;
 				GetComponent<Animation>().Play("Idle");
 				man.GetComponent<Animation>().Play("Idle");
