@@ -36,16 +36,18 @@ public static class HZVideoAd
 
 	public static void fetch(string tag)
 	{
-		fetched.Add(HZInterstitialAd.Tag(tag));
-		Host.Ad("HZVideoAd.fetch " + HZInterstitialAd.Tag(tag));
+		tag = HZInterstitialAd.Tag(tag);
+		fetched.Add(tag);
+		Host.Ad("HZVideoAd.fetch " + tag);
 	}
 
 	public static bool isAvailable(string tag) => fetched.Contains(HZInterstitialAd.Tag(tag));
 
 	public static void show(string tag)
 	{
-		if (fetched.Remove(HZInterstitialAd.Tag(tag)))
-			Host.Ad("HZVideoAd.show " + HZInterstitialAd.Tag(tag));
+		tag = HZInterstitialAd.Tag(tag);
+		if (fetched.Remove(tag))
+			Host.Ad("HZVideoAd.show " + tag);
 	}
 }
 

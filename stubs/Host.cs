@@ -1,7 +1,7 @@
 // Host API of the plain Unity engine stand-in (not Unity): what the Unity player does for the game, done here
 // by the example and the tests.
 //   Reset()                       destroys every object (OnDisable is sent), then forgets clocks, input,
-//                                 PlayerPrefs, invokes, LeanTween tweens and records; the screen is 1280x720
+//                                 PlayerPrefs, invokes, LeanTween tweens and records (the screen is always 1280x720)
 //   scenes                        the build's scene list, in build index order
 //   Build(scene, make)            loads that listed scene: make() creates its objects, and when it returns the
 //                                 active ones get Awake and OnEnable (components added later get them at once)
