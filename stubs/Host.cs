@@ -179,7 +179,7 @@ namespace UnityEngine
 					b.awoken = true;
 					b.Send("Awake");
 				}
-				active &= b.enabled;
+				active &= b.enabled && !b.destroyed;
 				if (active != b.live)
 				{
 					b.live = active;

@@ -57,6 +57,10 @@ public class AdsTests
 		Host.ads.Clear();
 		ads.LeadBoltShowInterstital();
 		Assert.Equal(new[] { "AppTrackerAndroid.loadModule inapp", "HZInterstitialAd.show default" }, Host.ads);
+		// A failed cache request shows nothing.
+		Host.ads.Clear();
+		ads.LeadBoldCacheInterstitial();
+		Assert.Equal(new[] { "AppTrackerAndroid.loadModuleToCache inapp" }, Host.ads);
 
 		// A destroyed AdsAPI no longer listens.
 		Object.Destroy(ads.gameObject);

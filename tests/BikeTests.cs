@@ -24,6 +24,19 @@ public class BikeTests
 		Host.Frame();
 	}
 
+	// In the air, with the device held level, D rolls the bike one way and A the other.
+	static void AirControl(dynamic bike)
+	{
+		bike.WheelF.isGrounded = bike.WheelR.isGrounded = false;
+		foreach (var (key, sign) in new[] { (KeyCode.D, -1), (KeyCode.A, 1) })
+		{
+			Host.held.Clear();
+			Host.held.Add(key);
+			Host.Run(0.1f);
+			Assert.Equal(sign, Math.Sign(bike.GetComponent<Rigidbody>().angularVelocity.z));
+		}
+	}
+
 	[Fact]
 	public void BikePlay1Races()
 	{
@@ -32,6 +45,7 @@ public class BikeTests
 		Aim(bike, 0.2f);
 		Assert.Equal(6, bike.WheelF.steerAngle, 3);
 		Assert.Equal(35, bike.WheelR.motorTorque);
+		AirControl(bike);
 	}
 
 	[Fact]
@@ -42,6 +56,7 @@ public class BikeTests
 		Aim(bike, -0.2f);
 		Assert.Equal(-6, bike.WheelF.steerAngle, 3);
 		Assert.Equal(75, bike.WheelR.motorTorque);
+		AirControl(bike);
 	}
 
 	[Theory]
@@ -173,11 +188,11 @@ public class BikeTests
 	[Theory]
 	[InlineData(typeof(BikePlay1))]
 	[InlineData(typeof(BikePlay2))]
-	public void OneSteerClipPerTurnAndIdleWhenCentred(Type type)
+	public void OneSteerClipPerTurnOrSideAndIdleWhenCentred(Type type)
 	{
 		var bike = Race(type);
 		Animation bikeAnimation = bike.GetComponent<Animation>(), rider = bike.man.GetComponent<Animation>();
-		foreach (var (sine, clip, turn) in new[] { (0f, "Idle", "Idle"), (0.3f, "SteerRight", "TurnRight"), (0.3f, "SteerRight", "TurnRight"), (-0.3f, "SteerRight", "TurnRight"), (0f, "Idle", "Idle"), (-0.3f, "SteerLeft", "TurnLeft"), (-0.3f, "SteerLeft", "TurnLeft") })
+		foreach (var (sine, clip, turn) in new[] { (0f, "Idle", "Idle"), (0.3f, "SteerRight", "TurnRight"), (0.3f, "SteerRight", "TurnRight"), (-0.3f, "SteerLeft", "TurnLeft"), (0f, "Idle", "Idle"), (-0.3f, "SteerLeft", "TurnLeft"), (-0.3f, "SteerLeft", "TurnLeft"), (0.3f, "SteerRight", "TurnRight") })
 		{
 			Aim(bike, sine);
 			Assert.True(bikeAnimation.IsPlaying(clip));

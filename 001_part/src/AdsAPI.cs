@@ -21,10 +21,11 @@ public class AdsAPI : MonoBehaviour
         if (Instance == null)
         {
             instance = this;
+            DontDestroyOnLoad(this.gameObject);
         }
         else
         {
-            DontDestroyOnLoad(this.gameObject);
+            Destroy(this.gameObject);
         }
     }
 
@@ -162,14 +163,15 @@ public class AdsAPI : MonoBehaviour
     }
 
     /// <summary>
-    /// When a Leadbolt module fails, a Heyzap interstitial is shown in its place so the slot still
-    /// gets an ad.
+    /// When a Leadbolt module that was to be shown fails, a Heyzap interstitial is shown in its place so
+    /// the slot still gets an ad; a failed cache request shows nothing.
     /// </summary>
     void onModuleFailedEvent(string placement, string error, bool cached)
     {
         print("onModuleFailed:" + placement + ":" + error + ":" + cached);
 
-        HeyZapShowInterstitial();
+        if (!cached)
+            HeyZapShowInterstitial();
        
     }
 

@@ -28,6 +28,7 @@ public class BikePlay1:MonoBehaviour
 	public float CurrentSpeed;
 	public bool brakeApply;
 	public bool anim;
+	private bool animLeft;
 	public Transform man;
 	public int level = 1;
 	[NonSerialized]
@@ -127,11 +128,11 @@ public class BikePlay1:MonoBehaviour
 				} else {
 
 						if (Input.GetKey (KeyCode.D)) {
-				GetComponent<Rigidbody>().AddRelativeTorque (Vector3.back * 150 * Input.acceleration.x);
+				GetComponent<Rigidbody>().AddRelativeTorque (Vector3.back * 150);
 						}
 						
 						if (Input.GetKey (KeyCode.A)) {
-				GetComponent<Rigidbody>().AddRelativeTorque (Vector3.forward * -150 * Input.acceleration.x);
+				GetComponent<Rigidbody>().AddRelativeTorque (Vector3.forward * 150);
 						}
 				}
 		}
@@ -256,13 +257,15 @@ public class BikePlay1:MonoBehaviour
 				WheelF.steerAngle = 30 * SteerInput;
 
 				// The anim flag plays a turn animation once per turn until steer returns near
-				// centre.
-				if (SteerInput * 10 > 0.4f && anim == false) { 
+				// centre or turns to the other side (animLeft).
+				if (SteerInput * 10 > 0.4f && (anim == false || animLeft)) { 
 						anim = true;
+						animLeft = false;
 			GetComponent<Animation>().Play ("SteerRight");
 						man.GetComponent<Animation>().Play ("TurnRight");
-				} else if (SteerInput * 10 < -0.4f && anim == false) {  
+				} else if (SteerInput * 10 < -0.4f && (anim == false || !animLeft)) {  
 						anim = true;
+						animLeft = true;
 			GetComponent<Animation>().Play ("SteerLeft");
 						man.GetComponent<Animation>().Play ("TurnLeft");
 				} else if (SteerInput * 10 > -0.4f && SteerInput * 10 < 0.4f) {

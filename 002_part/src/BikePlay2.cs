@@ -27,6 +27,7 @@ float MaxTorque = 1000;
  public float CurrentSpeed ;
  public bool brakeApply;
  public	bool anim;
+	bool animLeft;
 	public Transform man;
 	
 	
@@ -93,9 +94,9 @@ float MaxTorque = 1000;
 		}
 		else{
 			if(Input.GetKey(KeyCode.D))
-				GetComponent<Rigidbody>().AddRelativeTorque(Vector3.back* 150 *Input.acceleration.x);
+				GetComponent<Rigidbody>().AddRelativeTorque(Vector3.back* 150);
 			if(Input.GetKey(KeyCode.A))
-				GetComponent<Rigidbody>().AddRelativeTorque(Vector3.forward* -150 *Input.acceleration.x);
+				GetComponent<Rigidbody>().AddRelativeTorque(Vector3.forward* 150);
 
 		}
 
@@ -218,15 +219,17 @@ float MaxTorque = 1000;
 		WheelF.steerAngle= 30 *  SteerInput;
 	
 	// SteerInput*10 > 0.4 means SteerInput > 0.04. The anim flag keeps the clip from restarting
-	// every frame.
-	if(SteerInput  * 10 > 0.4 && !anim){
+	// every frame; animLeft lets a turn to the other side start its own clip.
+	if(SteerInput  * 10 > 0.4 && (!anim || animLeft)){
 		anim=true;
+		animLeft=false;
 		GetComponent<Animation>().Play("SteerRight");
 		man.GetComponent<Animation>().Play("TurnRight");
 	}
 	else
-		if(SteerInput*10 < -0.4 && !anim){
+		if(SteerInput*10 < -0.4 && (!anim || !animLeft)){
 			anim=true;
+			animLeft=true;
 			GetComponent<Animation>().Play("SteerLeft");
 			man.GetComponent<Animation>().Play("TurnLeft");
 		}
