@@ -81,7 +81,7 @@ public class PlayerCar_Script : MonoBehaviour
 	private LTRect RestartLevelRect;
 	private LTRect NextLevelRect;
 	private LTRect NextLevelPRect;
-	private LTRect NextLevelFRect;
+	private LTRect RestartLevelFRect;
 	private LTRect ResumeRect;
 	private LTRect ResumePRect;
 	private LTRect GroupRect;
@@ -141,14 +141,14 @@ public class PlayerCar_Script : MonoBehaviour
 		MaxEngineRPM = 3000f;
 		MinEngineRPM = 1500f;
 		isParkingGear = true;
-		size = new Vector2((float)280, (float)280);
-		timeDuration = (double)90;
+		size = new Vector2(280, 280);
+		timeDuration = 90;
 		trackers = new ArrayList();
 		trackerLookup = new Hashtable();
 		firstStart = true;
 		animationTime = 0.4f;
-		w = (float)Screen.width;
-		h = (float)Screen.height;
+		w = Screen.width;
+		h = Screen.height;
 		maximumAngle = 500f;
 		deltaPivot = Vector2.zero;
 		wheelFreeSpeed = 350f;
@@ -170,99 +170,99 @@ public class PlayerCar_Script : MonoBehaviour
 		int loadedLevel = Application.loadedLevel;
 		if (loadedLevel == 1)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 2)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 3)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 4)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 5)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 6)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 7)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 8)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 9)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 10)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 11)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 12)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 13)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		else if (loadedLevel == 14)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		else if (loadedLevel == 15)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 16)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 17)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 18)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 19)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 20)
 		{
-			timeDuration = (double)60;
+			timeDuration = 60;
 		}
 		else if (loadedLevel == 21)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		else if (loadedLevel == 22)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		else if (loadedLevel == 23)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		else if (loadedLevel == 24)
 		{
-			timeDuration = (double)90;
+			timeDuration = 90;
 		}
 		firstStart = true;
 		isCrashed = false;
@@ -279,12 +279,11 @@ public class PlayerCar_Script : MonoBehaviour
 		ForwardButtonActiveText = (Texture)Resources.Load("accel-on");
 		steeringTexture = (Texture2D)Resources.Load("Steering");
 		BrakeIndicators = GameObject.Find("BackLights");
-		GameObject gameObject = GameObject.Find("StartEngineAudioSource");
-		gameObject.audio.Play();
+		GameObject.Find("StartEngineAudioSource").audio.Play();
 		transform.FindChild("MirrorCamera").gameObject.SetActive(false);
 		Matrix4x4 projectionMatrix = transform.FindChild("MirrorCamera").camera.projectionMatrix;
 		// Negating x in the projection mirrors the mirror camera's image left to right.
-		projectionMatrix *= Matrix4x4.Scale(new Vector3((float)(-1), (float)(1), (float)(1)));
+		projectionMatrix *= Matrix4x4.Scale(new Vector3(-1, 1, 1));
 		transform.FindChild("MirrorCamera").camera.projectionMatrix = projectionMatrix;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
 		// Only the height of the centre of mass is set; x and z keep their collider-derived
@@ -295,8 +294,8 @@ public class PlayerCar_Script : MonoBehaviour
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		// Screen size is read again after forcing landscape, so the layout below uses the final
 		// dimensions.
-		w = (float)Screen.width;
-		h = (float)Screen.height;
+		w = Screen.width;
+		h = Screen.height;
 		// Layout is given as fractions of screen width and height so it scales across devices.
 		Star1Rect = new LTRect(0.38f * w, 0.285f * h, 0.06f * w, 0.06f * w);
 		Star2Rect = new LTRect(0.48f * w, 0.3f * h, 0.06f * w, 0.06f * w);
@@ -305,13 +304,13 @@ public class PlayerCar_Script : MonoBehaviour
 		Star2ActiveRect = new LTRect(-0.4f * w, 0.99f * h, 0.9f * w, 0.9f * w);
 		Star3ActiveRect = new LTRect(-0.4f * w, 0.99f * h, 0.9f * w, 0.9f * w);
 		CameraRect = new LTRect(0.9f * w, 0.01f * h, 0.09f * w, 0.09f * w);
-		steeringArea = new Rect((float)0, (float)0, (float)400, h);
+		steeringArea = new Rect(0, 0, 400, h);
 		movementBtnsRect = new Rect(0.6f * w, 0.35f * h, 0.4f * w, 0.7f * h);
 		btnForwardRect = new Rect(0.88f * w, 0.7f * h, 0.1f * w, 0.25f * h);
 		btnBrakeRect = new Rect(0.735f * w, 0.75f * h, 0.125f * w, 0.18f * h);
 		btnBackwardRect = new Rect(0.67f * w, 0.88f * h, 0.1f * w, 0.1f * h);
 		tglbtnParkingRect = new Rect(0.89f * w, 0.25f * h, 0.08f * w, 0.25f * w);
-		GroupRect = new LTRect(0.8f * w, (float)0, w, h);
+		GroupRect = new LTRect(0.8f * w, 0, w, h);
 		DialogBoxRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.8f * h), 0.5f * w, 0.8f * h);
 		DialogBoxPRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.7f * h), 0.5f * w, 0.7f * h);
 		DialogBoxFRect = new LTRect(0.5f * w - 0.5f * (0.5f * w), 0.5f * h - 0.5f * (0.55f * h), 0.5f * w, 0.55f * h);
@@ -321,10 +320,8 @@ public class PlayerCar_Script : MonoBehaviour
 		RestartLevelRect = new LTRect(0.44f * w, 0.7f * h, 0.12f * w, 0.12f * h);
 		NextLevelRect = new LTRect(0.58f * w, 0.7f * h, 0.12f * w, 0.12f * h);
 		LevelsMenuFRect = new LTRect(0.32f * w, 0.6f * h, 0.12f * w, 0.12f * h);
-		NextLevelFRect = new LTRect(0.56f * w, 0.6f * h, 0.12f * w, 0.12f * h);
-		PlayerCar_Script playerCar_Script = this;
-		Vector2 vector2 = default(Vector2);
-		playerCar_Script.deltaPivot = vector2;
+		RestartLevelFRect = new LTRect(0.56f * w, 0.6f * h, 0.12f * w, 0.12f * h);
+		deltaPivot = Vector2.zero;
 		wheelCenter = pivot;
 		three = Resources.Load("three") as Texture;
 		two = Resources.Load("two") as Texture;
@@ -351,56 +348,55 @@ public class PlayerCar_Script : MonoBehaviour
 			FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * yAxis;
 			FrontLeftWheel.steerAngle = 10 * xAxis;
 			FrontRightWheel.steerAngle = 10 * xAxis;
-			FrontLeftWheel.brakeTorque = (float)0;
-			FrontRightWheel.brakeTorque = (float)0;
-			BackLeftWheel.brakeTorque = (float)0;
-			BackRightWheel.brakeTorque = (float)0;
+			FrontLeftWheel.brakeTorque = 0;
+			FrontRightWheel.brakeTorque = 0;
+			BackLeftWheel.brakeTorque = 0;
+			BackRightWheel.brakeTorque = 0;
 			// Roll (z) is forced to 0 every frame, so the body can pitch and yaw but never tip
 			// sideways.
-			Vector3 eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, Mathf.Clamp(transform.rotation.eulerAngles.z, (float)0, (float)0));
+			Vector3 eulerAngles = new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, Mathf.Clamp(transform.rotation.eulerAngles.z, 0, 0));
 			Quaternion rotation = transform.rotation;
 			rotation.eulerAngles = eulerAngles;
 			transform.rotation = rotation;
 			Debug.Log(transform.rotation.eulerAngles.z);
 			// Touch pass. Each tracker is cleaned, then touched again only if its finger is still
 			// present. Trackers left not dirty are ended below.
-			foreach (TouchTracker touchTracker in trackers)
+			foreach (TouchTracker tracker in trackers)
 			{
-				touchTracker.Clean();
+				tracker.Clean();
 			}
-			int num = 0;
+			int i = 0;
 			Touch[] touches = Input.touches;
-			int length = touches.Length;
-			while (num < length)
+			while (i < touches.Length)
 			{
-				TouchTracker touchTracker2 = trackerLookup[touches[num].fingerId] as TouchTracker;
-				if (touchTracker2 != null)
+				TouchTracker tracker = trackerLookup[touches[i].fingerId] as TouchTracker;
+				if (tracker != null)
 				{
-					touchTracker2.Update(touches[num]);
+					tracker.Update(touches[i]);
 				}
 				else
 				{
-					touchTracker2 = BeginTracking(touches[num]);
+					tracker = BeginTracking(touches[i]);
 				}
-				if (touches[num].phase == TouchPhase.Ended)
+				if (touches[i].phase == TouchPhase.Ended)
 				{
-					EndTracking(touchTracker2);
+					EndTracking(tracker);
 				}
-				num++;
+				i++;
 			}
 			// Stale trackers are copied out first because EndTracking removes from trackers, and
 			// removing from an ArrayList while enumerating it throws.
-			ArrayList arrayList = new ArrayList();
-			foreach (TouchTracker touchTracker3 in trackers)
+			ArrayList staleTrackers = new ArrayList();
+			foreach (TouchTracker tracker in trackers)
 			{
-				if (!touchTracker3.isDirty)
+				if (!tracker.isDirty)
 				{
-					arrayList.Add(touchTracker3);
+					staleTrackers.Add(tracker);
 				}
 			}
-			foreach (TouchTracker touchTracker4 in arrayList)
+			foreach (TouchTracker tracker in staleTrackers)
 			{
-				EndTracking(touchTracker4);
+				EndTracking(tracker);
 			}
 			// On Android, the back button arrives as Escape.
 			if (Input.GetKeyDown(KeyCode.Escape))
@@ -418,28 +414,28 @@ public class PlayerCar_Script : MonoBehaviour
 					CameraViewChanged = false;
 					// Pausing records startTime in timer. Resuming extends the limit by the time
 					// spent paused, e.g. paused at 31 s and resumed at 41 s adds about 10 s.
-					timeDuration += (double)(Time.timeSinceLevelLoad - (float)timer);
+					timeDuration += Time.timeSinceLevelLoad - timer;
 				}
 			}
 			if (PlayerCar_Script.isSteering)
 			{
 				// Touches use a bottom-left origin and GUI uses top-left, so y is flipped before
 				// comparing with wheelCenter, which comes from a GUI Rect.
-				touchPosition = new Vector2(touchPosition.x, (float)Screen.height - touchPosition.y);
+				touchPosition = new Vector2(touchPosition.x, Screen.height - touchPosition.y);
 				// Vector2.Angle is unsigned (0 to 180), so which side of the centre the finger is
 				// on decides whether the change turns the wheel left or right.
-				float num2 = Vector2.Angle(Vector2.up, touchPosition - wheelCenter);
+				float fingerAngle = Vector2.Angle(Vector2.up, touchPosition - wheelCenter);
 				// Touches within 20 px of the centre are ignored, because the angle swings wildly
 				// near the pivot.
 				if (!(Vector2.Distance(touchPosition, wheelCenter) <= 20f))
 				{
 					if (!(touchPosition.x <= wheelCenter.x))
 					{
-						wheelAngle -= num2 - wheelTempAngle;
+						wheelAngle -= fingerAngle - wheelTempAngle;
 					}
 					else
 					{
-						wheelAngle += num2 - wheelTempAngle;
+						wheelAngle += fingerAngle - wheelTempAngle;
 					}
 				}
 				if (!(wheelAngle <= maximumAngle))
@@ -451,14 +447,14 @@ public class PlayerCar_Script : MonoBehaviour
 					wheelAngle = -maximumAngle;
 				}
 				SetWheelRotation(wheelAngle);
-				wheelTempAngle = num2;
+				wheelTempAngle = fingerAngle;
 			}
-			else if (!Mathf.Approximately((float)0, wheelAngle))
+			else if (!Mathf.Approximately(0, wheelAngle))
 			{
 				// Self-centering at 350 degrees per second is about 5.8 degrees per frame at 60
 				// fps. When one step would overshoot zero, the angle snaps to 0 instead.
-				float z = wheelFreeSpeed * Time.deltaTime;
-				if (!(Mathf.Abs(z) <= Mathf.Abs(wheelAngle)))
+				float step = wheelFreeSpeed * Time.deltaTime;
+				if (!(Mathf.Abs(step) <= Mathf.Abs(wheelAngle)))
 				{
 					wheelAngle = 0;
 				}
@@ -466,11 +462,11 @@ public class PlayerCar_Script : MonoBehaviour
 				{
 					if (!(wheelAngle <= 0))
 					{
-						wheelAngle -= z;
+						wheelAngle -= step;
 					}
 					else
 					{
-						wheelAngle += z;
+						wheelAngle += step;
 					}
 				}
 				SetWheelRotation(wheelAngle);
@@ -480,11 +476,10 @@ public class PlayerCar_Script : MonoBehaviour
 		{
 			// Once the race mode reports LevelComplete, the car is held with 800 brake torque on
 			// all four wheels, and no input is read.
-			int num3 = 800;
-			FrontLeftWheel.brakeTorque = (float)num3;
-			FrontRightWheel.brakeTorque = (float)num3;
-			BackLeftWheel.brakeTorque = (float)num3;
-			BackRightWheel.brakeTorque = (float)num3;
+			FrontLeftWheel.brakeTorque = 800;
+			FrontRightWheel.brakeTorque = 800;
+			BackLeftWheel.brakeTorque = 800;
+			BackRightWheel.brakeTorque = 800;
 		}
 	}
 
@@ -496,14 +491,14 @@ public class PlayerCar_Script : MonoBehaviour
 		xAxis = wheelAngle / 125;
 	}
 
-	public virtual void OnCollisionEnter(Collision contact)
+	public virtual void OnCollisionEnter(Collision collision)
 	{
-		if (contact.gameObject.name == "RedBlock")
+		if (collision.gameObject.name == "RedBlock")
 		{
 			// A 1.5 s cooldown keeps one crash's repeated contacts from costing several lives.
 			// lastTime starts at 0, so hits in the first 1.5 s of Time.time cost nothing.
-			float num = Time.time - lastTime;
-			if (!(num < 1.5f))
+			float sinceLastHit = Time.time - lastTime;
+			if (!(sinceLastHit < 1.5f))
 			{
 				TotalChance--;
 				lastTime = Time.time;
@@ -530,7 +525,7 @@ public class PlayerCar_Script : MonoBehaviour
 				}
 			}
 		}
-		if (contact.gameObject.name == "win")
+		if (collision.gameObject.name == "win")
 		{
 			levelCompleted = true;
 			CoinAct.race_mode = "LevelComplete";
@@ -539,42 +534,42 @@ public class PlayerCar_Script : MonoBehaviour
 
 	public virtual void ShiftGears()
 	{
-		int num;
+		int gear;
 		// Upshift picks the lowest gear that keeps front-right rpm under the maximum. If none
 		// qualifies, the current gear stays.
 		if (!(EngineRPM < MaxEngineRPM))
 		{
-			num = CurrentGear;
+			gear = CurrentGear;
 			for (int i = 0; i < GearRatio.Length; i++)
 			{
 				if (!(FrontRightWheel.rpm * GearRatio[i] >= MaxEngineRPM))
 				{
-					num = i;
+					gear = i;
 					break;
 				}
 			}
-			CurrentGear = num;
+			CurrentGear = gear;
 		}
 		// Downshift picks the highest gear above the minimum. It runs after the upshift check, so
 		// it can override it in the same frame.
 		if (!(EngineRPM > MinEngineRPM))
 		{
-			num = CurrentGear;
+			gear = CurrentGear;
 			for (int i = GearRatio.Length - 1; i >= 0; i--)
 			{
 				if (!(FrontRightWheel.rpm * GearRatio[i] <= MinEngineRPM))
 				{
-					num = i;
+					gear = i;
 					break;
 				}
 			}
-			CurrentGear = num;
+			CurrentGear = gear;
 		}
 	}
 
 	public virtual void UpdateSettings()
 	{
-		pos = new Vector2((float)150, h - (float)150);
+		pos = new Vector2(150, h - 150);
 		// For example, at 1280x720 the wheel rect is (25.6, 388.8, 320, 320) and the pivot is
 		// (185.6, 548.8).
 		rect = new Rect(0.02f * w, 0.54f * h, 0.25f * w, 0.25f * w);
@@ -586,18 +581,17 @@ public class PlayerCar_Script : MonoBehaviour
 		if (GUIManager2.Instance.currentState == GUIManager2.MainStates.Main)
 		{
 			showGUI();
-			Etimer = (int)(timeDuration - (double)startTime);
+			Etimer = (int)(timeDuration - startTime);
 		}
 	}
 
 	public virtual void ShowDialog(eDialogs dialog)
 	{
-		bool flag = true;
 		CameraViewChanged = true;
 		if (dialog == eDialogs.Success)
 		{
 			GUI.BeginGroup(GroupRect.rect);
-			GUI.DrawTexture(DialogBoxRect.rect, (Texture)TitleTexture);
+			GUI.DrawTexture(DialogBoxRect.rect, TitleTexture);
 			if (GUI.Button(LevelsMenuRect.rect, string.Empty, LevelsButtonStyle))
 			{
 				if (!ShowAds)
@@ -614,16 +608,16 @@ public class PlayerCar_Script : MonoBehaviour
 			{
 				Application.LoadLevel(Application.loadedLevel + 1);
 			}
-			GUI.DrawTexture(Star1Rect.rect, (Texture)Star);
-			GUI.DrawTexture(Star2Rect.rect, (Texture)Star);
-			GUI.DrawTexture(Star3Rect.rect, (Texture)Star);
-			GUI.DrawTexture(Star1ActiveRect.rect, (Texture)StarActive);
-			GUI.DrawTexture(Star2ActiveRect.rect, (Texture)StarActive);
-			GUI.DrawTexture(Star3ActiveRect.rect, (Texture)StarActive);
+			GUI.DrawTexture(Star1Rect.rect, Star);
+			GUI.DrawTexture(Star2Rect.rect, Star);
+			GUI.DrawTexture(Star3Rect.rect, Star);
+			GUI.DrawTexture(Star1ActiveRect.rect, StarActive);
+			GUI.DrawTexture(Star2ActiveRect.rect, StarActive);
+			GUI.DrawTexture(Star3ActiveRect.rect, StarActive);
 			GUI.EndGroup();
 			// OnGUI runs several times per frame, so firstStart makes sure the slide-in tween is
 			// started only once.
-			if (firstStart == flag)
+			if (firstStart)
 			{
 				firstStart = false;
 				// GroupRect starts at x = 0.8w and slides to x = 0 over 1 s with an overshooting
@@ -635,44 +629,43 @@ public class PlayerCar_Script : MonoBehaviour
 					"onComplete",
 					new Action<int>(AnimateStar),
 					"onCompleteParam",
-					(object)1
+					1
 				});
 				// Zero-duration tweens hide the active stars and place them at once. Their start
 				// rects lie off screen at (-0.4w, 0.99h).
-				LeanTween.alpha(Star1ActiveRect, (float)0, (float)0, new object[]
+				LeanTween.alpha(Star1ActiveRect, 0, 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
-				LeanTween.move(Star1ActiveRect, new Vector2(0.25f * w - 0.45f * w, 0.4f * h - 0.45f * w), (float)0, new object[]
+				LeanTween.move(Star1ActiveRect, new Vector2(0.25f * w - 0.45f * w, 0.4f * h - 0.45f * w), 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
-				LeanTween.alpha(Star2ActiveRect, (float)0, (float)0, new object[]
+				LeanTween.alpha(Star2ActiveRect, 0, 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
-				LeanTween.move(Star2ActiveRect, new Vector2(0.44f * w - 0.45f * w, 0.4f * h - 0.45f * w), (float)0, new object[]
+				LeanTween.move(Star2ActiveRect, new Vector2(0.44f * w - 0.45f * w, 0.4f * h - 0.45f * w), 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
-				LeanTween.alpha(Star3ActiveRect, (float)0, (float)0, new object[]
+				LeanTween.alpha(Star3ActiveRect, 0, 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
-				LeanTween.move(Star3ActiveRect, new Vector2(0.63f * w - 0.45f * w, 0.4f * h - 0.45f * w), (float)0, new object[]
+				LeanTween.move(Star3ActiveRect, new Vector2(0.63f * w - 0.45f * w, 0.4f * h - 0.45f * w), 0, new object[]
 				{
 					"ease",
 					LeanTweenType.easeOutQuad
 				});
 			}
-			float a = 1f;
 			Color color = GUI.color;
-			color.a = a;
+			color.a = 1f;
 			GUI.color = color;
 		}
 		else if (dialog == eDialogs.Crashed)
@@ -682,12 +675,12 @@ public class PlayerCar_Script : MonoBehaviour
 			{
 				Application.LoadLevel("MainMenu");
 			}
-			if (GUI.Button(NextLevelFRect.rect, string.Empty, RestartButtonStyle))
+			if (GUI.Button(RestartLevelFRect.rect, string.Empty, RestartButtonStyle))
 			{
 				Application.LoadLevel(Application.loadedLevelName);
 			}
 			GUI.EndGroup();
-			if (firstStart == flag)
+			if (firstStart)
 			{
 				firstStart = false;
 				LeanTween.move(GroupRect, new Vector2(0 * w, 0 * h), 1f, new object[]
@@ -697,7 +690,7 @@ public class PlayerCar_Script : MonoBehaviour
 					"onComplete",
 					new Action<int>(AnimateStar),
 					"onCompleteParam",
-					(object)1
+					1
 				});
 			}
 		}
@@ -708,12 +701,12 @@ public class PlayerCar_Script : MonoBehaviour
 			{
 				Application.LoadLevel("WorldSelectionScene");
 			}
-			if (GUI.Button(NextLevelFRect.rect, string.Empty, RestartButtonStyle))
+			if (GUI.Button(RestartLevelFRect.rect, string.Empty, RestartButtonStyle))
 			{
 				Application.LoadLevel(Application.loadedLevelName);
 			}
 			GUI.EndGroup();
-			if (firstStart == flag)
+			if (firstStart)
 			{
 				firstStart = false;
 				LeanTween.move(GroupRect, new Vector2(0 * w, 0 * h), 1f, new object[]
@@ -723,7 +716,7 @@ public class PlayerCar_Script : MonoBehaviour
 					"onComplete",
 					new Action<int>(AnimateStar),
 					"onCompleteParam",
-					(object)1
+					1
 				});
 			}
 		}
@@ -731,7 +724,7 @@ public class PlayerCar_Script : MonoBehaviour
 		{
 			GUI.BeginGroup(GroupRect.rect);
 			GUI.EndGroup();
-			if (firstStart == flag)
+			if (firstStart)
 			{
 				firstStart = false;
 				LeanTween.move(GroupRect, new Vector2(0 * w, 0 * h), 1f, new object[]
@@ -741,7 +734,7 @@ public class PlayerCar_Script : MonoBehaviour
 					"onComplete",
 					new Action<int>(AnimateStar),
 					"onCompleteParam",
-					(object)1
+					1
 				});
 			}
 		}
@@ -758,9 +751,9 @@ public class PlayerCar_Script : MonoBehaviour
 		{
 			// While play is running, startTime follows the level clock plus 1 s. OnGUI subtracts
 			// it from timeDuration to get the seconds left in Etimer.
-			startTime = (int)(Time.timeSinceLevelLoad + (float)1);
+			startTime = (int)(Time.timeSinceLevelLoad + 1);
 			// The run is over when no seconds are left.
-			if (timeDuration - (double)startTime <= 0)
+			if (timeDuration - startTime <= 0)
 			{
 				timeOver = true;
 				CoinAct.race_mode = "GameOver";
@@ -836,11 +829,11 @@ public class PlayerCar_Script : MonoBehaviour
 
 	public virtual TouchTracker BeginTracking(Touch touch)
 	{
-		TouchTracker touchTracker = new TouchTracker(touch, transform);
-		trackers.Add(touchTracker);
-		trackerLookup[touch.fingerId] = touchTracker;
+		TouchTracker tracker = new TouchTracker(touch, transform);
+		trackers.Add(tracker);
+		trackerLookup[touch.fingerId] = tracker;
 		Debug.LogError("BeginTrack");
-		return touchTracker;
+		return tracker;
 	}
 
 	public virtual void EndTracking(TouchTracker tracker)
@@ -862,16 +855,16 @@ public class PlayerCar_Script : MonoBehaviour
 	{
 		// GetComponentsInChildren includes the container's own Transform, which is why the array
 		// is one shorter than the result.
-		Component[] array = waypointContainer.GetComponentsInChildren(typeof(Transform));
-		waypoints = new Transform[array.Length - 1];
+		Component[] transforms = waypointContainer.GetComponentsInChildren(typeof(Transform));
+		waypoints = new Transform[transforms.Length - 1];
 		count = 0;
-		pointNo = array.Length - 1;
-		foreach (Component component in array)
+		pointNo = transforms.Length - 1;
+		foreach (Component component in transforms)
 		{
-			Transform value = (Transform)component;
-			if (value != waypointContainer.transform)
+			Transform waypoint = (Transform)component;
+			if (waypoint != waypointContainer.transform)
 			{
-				waypoints[count] = value;
+				waypoints[count] = waypoint;
 				count++;
 			}
 		}
@@ -879,18 +872,16 @@ public class PlayerCar_Script : MonoBehaviour
 
 	public virtual void NavigateTowardsWaypoint()
 	{
-		Component[] array = waypointContainer.GetComponentsInChildren(typeof(Transform));
-		foreach (Component component in array)
+		Component[] transforms = waypointContainer.GetComponentsInChildren(typeof(Transform));
+		foreach (Component component in transforms)
 		{
 			Transform waypoint = (Transform)component;
 			// Takes the first child between 0 and 10 units away. Children are visited in hierarchy
 			// order, not nearest first.
 			if (!(waypoint == waypointContainer.transform) && !(Vector3.Distance(waypoint.position, transform.position) >= 10) && !(Vector3.Distance(waypoint.position, transform.position) <= 0))
 			{
-				string text = waypoint.name;
 				// Waypoint names must have five characters before the index, or Substring throws.
-				string text2 = text.Substring(5);
-				currentWaypoint = UnityBuiltins.parseInt(text2);
+				currentWaypoint = UnityBuiltins.parseInt(waypoint.name.Substring(5));
 				break;
 			}
 		}
