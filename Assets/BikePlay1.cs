@@ -59,7 +59,7 @@ public class BikePlay1:MonoBehaviour
 
 		// Copies the CoM child's local position so the rigidbody balances around it instead of the
 		// mesh bounds.
-		GetComponent<Rigidbody>().centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+		GetComponent<Rigidbody>().centerOfMass = CoM.localPosition;
 		GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
 
 		// These scene objects must exist by name, or Find returns null and this line throws.
@@ -144,7 +144,7 @@ public class BikePlay1:MonoBehaviour
 				GetComponent<Rigidbody>().angularDrag = 0;	
 				GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 								WheelR.motorTorque = 0;	
-				GetComponent<Rigidbody>().centerOfMass = new Vector3(CoM.localPosition.x,CoM.localPosition.y,CoM.localPosition.z);
+				GetComponent<Rigidbody>().centerOfMass = CoM.localPosition;
 								
 						}
 				}
@@ -165,7 +165,7 @@ public class BikePlay1:MonoBehaviour
 			
 
 				origin = transform.rotation;
-				toCenter.rotation = Quaternion.Euler (new Vector3 (0, 0, 0));
+				toCenter.rotation = Quaternion.identity;
 				destination = toCenter.rotation;
 			
 				toLeft.rotation = Quaternion.Euler (new Vector3 (0, 50, toLeft.rotation.eulerAngles.x));
@@ -176,16 +176,16 @@ public class BikePlay1:MonoBehaviour
 		// Halving angular velocity every frame damps spin so the slerp below controls the lean.
 		GetComponent<Rigidbody>().angularVelocity = GetComponent<Rigidbody>().angularVelocity * 0.5f;
 
-				Vector3 temp = new Vector3 ();
+				Vector3 leanAngles;
 				if (SteerInput < -0.005f || Input.GetAxis ("Horizontal") < -0.0015f) {
 						// Lean target: yaw turns 15 degrees per unit of steer and roll 50 the
 						// other way, so SteerInput 0.5 gives 7.5 degrees yaw and -25 roll.
-						temp = new Vector3 (0, transform.rotation.eulerAngles.y + (15 * SteerInput), 0 - SteerInput * 50);
-						toLeft.rotation = Quaternion.Euler (temp);
+						leanAngles = new Vector3 (0, transform.rotation.eulerAngles.y + (15 * SteerInput), 0 - SteerInput * 50);
+						toLeft.rotation = Quaternion.Euler (leanAngles);
 						destination = toLeft.rotation;
 				} else if (SteerInput > 0.005f || Input.GetAxis ("Horizontal") > 0.0015f) {
-						temp = new Vector3 (0, transform.rotation.eulerAngles.y + (15 * SteerInput), 0 - SteerInput * 50);
-						toRight.rotation = Quaternion.Euler (temp);
+						leanAngles = new Vector3 (0, transform.rotation.eulerAngles.y + (15 * SteerInput), 0 - SteerInput * 50);
+						toRight.rotation = Quaternion.Euler (leanAngles);
 						destination = toRight.rotation;
 				} else {
 						toCenter.rotation = Quaternion.Euler (new Vector3 (0, transform.rotation.eulerAngles.y, 0));

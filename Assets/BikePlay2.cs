@@ -49,7 +49,7 @@ float MaxTorque = 1000;
 	// Use this for initialization
 	void Start () {
 		adShown = false;
-		GetComponent<Rigidbody>().centerOfMass=new Vector3(CoM.localPosition.x ,CoM.localPosition.y ,CoM.localPosition.z  );
+		GetComponent<Rigidbody>().centerOfMass=CoM.localPosition;
 		GetComponent<Rigidbody>().interpolation=RigidbodyInterpolation.Interpolate;
 		toCenter=GameObject.Find("center").transform;  
 		toLeft = GameObject.Find("left").transform;
@@ -108,7 +108,7 @@ float MaxTorque = 1000;
 				GetComponent<Rigidbody>().angularDrag=0;
 				GetComponent<Rigidbody>().angularVelocity=Vector3.zero;
 				WheelR.motorTorque=0;
-				GetComponent<Rigidbody>().centerOfMass=new Vector3(CoM.localPosition.x ,CoM.localPosition.y ,CoM.localPosition.z  );
+				GetComponent<Rigidbody>().centerOfMass=CoM.localPosition;
 			}
 	}
 	public float lean;
@@ -131,7 +131,7 @@ float MaxTorque = 1000;
 		CurrentSpeed = GetComponent<Rigidbody>().velocity.magnitude;
 		origin=transform.rotation;
 		
-		toCenter.rotation = Quaternion.Euler(new Vector3(0,0,0));
+		toCenter.rotation = Quaternion.identity;
 		destination=toCenter.rotation;
 		toLeft.rotation = Quaternion.Euler(new Vector3(0,50,toLeft.rotation.eulerAngles.x));
 		toRight.rotation = Quaternion.Euler(new Vector3(0,-50,toRight.rotation.eulerAngles.x));
@@ -141,15 +141,15 @@ float MaxTorque = 1000;
 		GetComponent<Rigidbody>().angularVelocity=GetComponent<Rigidbody>().angularVelocity*0.5f;
 		
 		if(SteerInput < -0.005  || Input.GetAxis ("Horizontal") >=-0.0015){
-			Vector3 euler1=new Vector3(0,transform.rotation.eulerAngles.y+15*SteerInput ,0-SteerInput *50);
-			toLeft.rotation = Quaternion.Euler(euler1);
+			Vector3 leanAngles=new Vector3(0,transform.rotation.eulerAngles.y+15*SteerInput ,0-SteerInput *50);
+			toLeft.rotation = Quaternion.Euler(leanAngles);
 			
 			destination=toLeft.rotation;
 		}
 		else if(SteerInput > 0.005  || Input.GetAxis ("Horizontal") <= 0.0015){
 			
-			Vector3 euler1=new Vector3(0,transform.rotation.eulerAngles.y+15*SteerInput ,0-SteerInput*50);
-			toRight.rotation = Quaternion.Euler(euler1);
+			Vector3 leanAngles=new Vector3(0,transform.rotation.eulerAngles.y+15*SteerInput ,0-SteerInput*50);
+			toRight.rotation = Quaternion.Euler(leanAngles);
 			
 			destination=toRight.rotation;
 		}
