@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MiniJSON;
 
 [Serializable]
 public class BikePlay1:MonoBehaviour
@@ -374,10 +373,6 @@ public class BikePlay1:MonoBehaviour
 		
 		
 		
-	}
-
-	void Main ()
-	{
 	}
 	
 }

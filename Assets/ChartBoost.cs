@@ -1,13 +1,9 @@
 using UnityEngine;
 using System;
-using MiniJSON;
 /// <summary>
 /// Holds no state and does nothing at runtime; attaching it has no effect.
 /// </summary>
 [Serializable]
 public class ChartBoost:MonoBehaviour
 {
-	void Main ()
-	{
-	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MiniJSON;
 
 [Serializable]
 public class HeyZap:MonoBehaviour
@@ -16,10 +15,5 @@ public class HeyZap:MonoBehaviour
 	void Update ()
 	{
 	
-	}
-
-	void Main ()
-	{
-		
 	}
 }
