@@ -22,7 +22,7 @@ public class TouchTracker
 		fingerId = touch.fingerId;
 		playerCar = car.GetComponent<PlayerCar_Script>();
 		// Rects have a top-left origin and touches a bottom-left one, so y is flipped to compare them.
-		Vector2 point = new Vector2(touch.position.x, (float)Screen.height - touch.position.y);
+		Vector2 point = new Vector2(touch.position.x, Screen.height - touch.position.y);
 		if (playerCar.steeringArea.Contains(point))
 		{
 			steering = true;
